@@ -29,7 +29,7 @@ public class PanelProductGraphicsHandler : MonoBehaviour
     void OnEnable()
     {
         SetupDataHandlers(pedalImageTargets, pedalProductGraphicsDataHandlers, SimDeviceType.Pedal);
-        SetupDataHandlers(wheelbaseImageTargets, wheelbaseProductGraphicsDataHandlers, SimDeviceType.Pedal);
+        SetupDataHandlers(wheelbaseImageTargets, wheelbaseProductGraphicsDataHandlers, SimDeviceType.Wheelbase);
     }
     /// <summary>
     /// The first instance to wake keeps the static slot. Any later one destroys its whole

@@ -1,7 +1,4 @@
-using QuavaVex.SimSportsDevices.Coroutines;
 using QuavaVex.SimSportsDevices.Devices.Pedals;
-using QuavaVex.SimSportsDevices.Exceptions;
-using Sirenix.Utilities;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

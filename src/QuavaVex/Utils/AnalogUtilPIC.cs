@@ -1,7 +1,5 @@
 namespace QuavaVex.Utils
 {
-    using QuavaVex.Services.Settings.Abstract;
-    using QuavaVex.Services.Settings.DataObjects;
     using Microsoft.Win32.SafeHandles;
     using QuavaVex.Services.DAO;
     using System;
@@ -222,6 +220,16 @@ namespace QuavaVex.Utils
         public static byte[] CreateSetAnalogSensitivityDataPackage(byte sensitivity)
         {
             return CreateCommandPackage(ZERO_INDEXED, 0, new byte[] { 0x02, 0x30, 0x01, sensitivity });
+        }
+
+        public static byte[] CreateGetFirmwareVersionDataPackage()
+        {
+            return CreateCommandPackage(ZERO_INDEXED, 0, new byte[] { 0x02, 0x31, 0x11 });
+        }
+
+        public static byte[] CreateSetBootLoaderModeDataPackage()
+        {
+            return CreateCommandPackage(ZERO_INDEXED, 0, new byte[] { 0x02, 0x30, 0x12 });
         }
 
         public static byte[] CreateGetPeripheralConnectionStateDataPackage()

@@ -4,7 +4,6 @@ namespace QuavaVex.Utils
     using System.Collections.Generic;
     using System.Linq;
 
-    using QuavaVex.SimSportsDevices.DataDelegates;
     using QuavaVex.SimSportsDevices.Devices;
 
     public static class ArrayUtil

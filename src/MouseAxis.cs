@@ -1,0 +1,6 @@
+public enum MouseAxis
+{
+    x,
+    y,
+    scrollWheel
+}

@@ -1,0 +1,14 @@
+using QuavaVex.SimSportsDevices;
+using UnityEngine;
+
+/// <summary>
+/// Writes every pedal property event to the debug output in readable words.
+/// </summary>
+public static class PedalDebugHandler
+{
+    public static void DecipherEvent(DevicePropertyEventArgs e)
+    {
+        string pin = e.pin < 0 ? "the device" : ((PedalPin)e.pin).ToString();
+        Debug.Log("Pedal event: " + e.eventType + " of " + pin + " is now " + e.value);
+    }
+}

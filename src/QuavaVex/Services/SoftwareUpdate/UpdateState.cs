@@ -1,0 +1,10 @@
+namespace QuavaVex.Services.SoftwareUpdate
+{
+    public enum UpdateState
+    {
+        Unknown,
+        OutDated,
+        Official,
+        Beta
+    }
+}

@@ -1,0 +1,8 @@
+namespace QuavaVex.SimSportsDevices
+{
+    public enum DeviceChangedEventType
+    {
+        Added,
+        Removed
+    }
+}

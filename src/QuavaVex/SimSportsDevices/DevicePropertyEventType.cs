@@ -1,0 +1,9 @@
+namespace QuavaVex.SimSportsDevices
+{
+    public enum DevicePropertyEventType
+    {
+        RGB,
+        ClutchConnection,
+        AnalogInput
+    }
+}

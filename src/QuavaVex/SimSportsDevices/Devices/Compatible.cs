@@ -1,0 +1,10 @@
+namespace QuavaVex.SimSportsDevices.Devices
+{
+    public enum Compatible
+    {
+        isCompatible,
+        NeedFirmwareUpdate,
+        NeedSoftwareUpdate,
+        Incompatible
+    }
+}

@@ -1,0 +1,8 @@
+namespace QuavaVex.SimSportsDevices.Devices
+{
+    public enum RGBVersion
+    {
+        NonRGB,
+        RGB1
+    }
+}

@@ -1,0 +1,8 @@
+namespace QuavaVex.SimSportsDevices
+{
+    public enum ProcessorType
+    {
+        PIC = 0,
+        STM = 1
+    }
+}

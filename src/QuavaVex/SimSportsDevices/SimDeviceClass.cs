@@ -1,0 +1,8 @@
+namespace QuavaVex.SimSportsDevices
+{
+    public enum SimDeviceClass
+    {
+        Invicta,
+        Forte
+    }
+}

@@ -1,0 +1,8 @@
+namespace QuavaVex.SimSportsDevices
+{
+    public enum SimDeviceManufacturer
+    {
+        Calvelin,
+        Tellaza
+    }
+}

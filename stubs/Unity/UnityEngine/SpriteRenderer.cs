@@ -1,0 +1,8 @@
+// Stand-in for Unity's UnityEngine.SpriteRenderer.
+namespace UnityEngine
+{
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+    }
+}
