@@ -1,14 +1,9 @@
-// Stand-in for Unity's UnityEngine.Camera: it renders while enabled; the stand-in counts the
-// frames it would have rendered.
+// Stand-in for Unity's UnityEngine.Camera: it renders at the end of each frame while it is
+// enabled; the stand-in counts those frames.
 namespace UnityEngine
 {
-    public class Camera : MonoBehaviour
+    public class Camera : Behaviour
     {
         public int renderedFrames;
-
-        private void LateUpdate()
-        {
-            renderedFrames++;
-        }
     }
 }

@@ -8,6 +8,7 @@ namespace UnityEngine
     {
         private readonly IEnumerator routine;
         private float resumeTime;
+        private int steppedFrame = PlayerLoop.frameCount;
 
         internal Coroutine(IEnumerator routine)
         {
@@ -15,21 +16,23 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs the routine to its next yield, unless it still waits; false once it has ended.
+        /// Runs the routine to its next yield, unless it still waits or has run this frame; false
+        /// once it has ended.
         /// </summary>
         internal bool Step()
         {
-            if (Time.time < resumeTime)
+            if (Time.time < resumeTime || steppedFrame == PlayerLoop.frameCount)
             {
                 return true;
             }
 
-            if (!routine.MoveNext())
-            {
-                return false;
-            }
+            steppedFrame = PlayerLoop.frameCount;
+            return routine.MoveNext() && Wait(routine.Current);
+        }
 
-            if (routine.Current is WaitForSeconds wait)
+        internal bool Wait(object instruction)
+        {
+            if (instruction is WaitForSeconds wait)
             {
                 resumeTime = Time.time + wait.seconds;
             }

@@ -17,7 +17,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var coroutine = new Coroutine(routine);
-            if (coroutine.Step())
+            if (routine.MoveNext() && coroutine.Wait(routine.Current))
             {
                 coroutines.Add(coroutine);
             }

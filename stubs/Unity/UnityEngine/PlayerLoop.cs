@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop: RunFrame does what the engine does each frame, in its order:
-// Start once before a component's first Update, Update, coroutine steps, LateUpdate.
+// Start once before a component's first Update, Update, coroutine steps, LateUpdate, rendering.
 using System.Linq;
 using System.Collections.Generic;
 
@@ -8,9 +8,11 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static int frameCount;
 
         public static void RunFrame(float deltaTime = 1f / 60f)
         {
+            frameCount++;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             foreach (var behaviour in Running().Where(b => !b.started))
@@ -38,6 +40,11 @@ namespace UnityEngine
             foreach (var behaviour in Running().Where(b => b.started))
             {
                 behaviour.Send("LateUpdate");
+            }
+
+            foreach (var camera in GameObject.all.Where(o => o.activeInHierarchy).SelectMany(o => o.Components).OfType<Camera>().Where(c => c.enabled))
+            {
+                camera.renderedFrames++;
             }
 
             Input.EndFrame();
