@@ -41,7 +41,6 @@ public class AppScene
     public ToggleButtonHandler ledToggleButton;
     public Slider[] curveSliders;
     public LineChart curveChart;
-    public GameObject curvePopup;
     public BarCalibrationVertical calibrationBar;
     public SliderHandler steppedSlider;
     public GameObject tooltipArea;
@@ -247,7 +246,6 @@ public class AppScene
             var popup = Child(handle, "Popup");
             MakeText(popup, "Value");
             popup.SetActive(false);
-            curvePopup ??= popup;
             var validater = slider.gameObject.AddComponent<SliderPointYaxisValidater>();
             validater.LineChartObjectName = curveChart.gameObject.name;
             validater.xAxis = i;

@@ -36,6 +36,7 @@ public static class Rig
         DialogBoxHandler.notificationQueue.Clear();
         // Nothing listens on port 1, so a test without an update server gets no answer at once.
         SoftwareUpdateService.updateServerURL = "http://127.0.0.1:1/";
+        SoftwareUpdateService.softwareUpdateState = UpdateState.Unknown;
         var folder = Directory.CreateTempSubdirectory("devices").FullName;
         PlayerPrefs.FilePath = Path.Combine(folder, "prefs.txt");
         return folder;
@@ -50,6 +51,26 @@ public static class Rig
             PlayerLoop.RunFrame();
             Thread.Sleep(2);
         }
+    }
+
+    /// <summary>
+    /// What Unity's stand-in printed while act ran.
+    /// </summary>
+    public static string Console(Action act)
+    {
+        var output = new StringWriter();
+        var previous = System.Console.Out;
+        System.Console.SetOut(output);
+        try
+        {
+            act();
+        }
+        finally
+        {
+            System.Console.SetOut(previous);
+        }
+
+        return output.ToString();
     }
 
     /// <summary>

@@ -33,7 +33,9 @@ public class PedalConnectionTests
 
             Assert.IsType(pedalClass, pedal);
             Assert.True(pedal.initialized);
-            Assert.Equal(new[] { DeviceChangedEventType.Added }, events.Select(e => e.eventType));
+            Rig.WaitFor(() => events.Count > 0);
+            Assert.Equal(DeviceChangedEventType.Added, Assert.Single(events).eventType);
+            Assert.Equal(pedal.GetDeviceHashId(), events[0].hashId);
             Assert.Equal(deviceClass, pedal.GetDeviceIdentifier().deviceClass);
             Assert.Equal(manufacturer, pedal.GetDeviceIdentifier().deviceManufacturer);
             Assert.Equal("Mar 15 202110:00:00", pedal.GetFirmwareString());

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> all = new List<GameObject>();
         private readonly List<Component> components = new List<Component>();
         private bool active = true;
-        private bool destroyed;
 
         public GameObject(string name = "GameObject")
         {
@@ -122,6 +121,7 @@ namespace UnityEngine
             }
 
             components.Remove(component);
+            component.destroyed = true;
             PlayerLoop.behaviours.Remove(component as MonoBehaviour);
         }
 

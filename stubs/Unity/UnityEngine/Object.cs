@@ -8,6 +8,23 @@ namespace UnityEngine
     public class Object
     {
         public string name;
+        internal bool destroyed;
+
+        /// <summary>
+        /// As in Unity, a destroyed object equals null.
+        /// </summary>
+        public static bool operator ==(Object x, Object y) => ReferenceEquals(Alive(x), Alive(y));
+
+        public static bool operator !=(Object x, Object y) => !(x == y);
+
+        public override bool Equals(object other) => ReferenceEquals(this, other);
+
+        public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+
+        private static Object Alive(Object obj)
+        {
+            return obj is null || obj.destroyed || (obj is Component component && component.gameObject.destroyed) ? null : obj;
+        }
 
         /// <summary>
         /// Clones the GameObject tree of original with its components. References that point inside

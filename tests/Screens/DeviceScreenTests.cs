@@ -1,0 +1,196 @@
+using System.Collections.Generic;
+using QuavaVex.Services.SoftwareUpdate;
+using QuavaVex.Services.USBHandler;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class DeviceScreenTests
+{
+    [Theory]
+    [InlineData(Rig.ForteId, false, null, "Forte background", "Calvelin logo", true)]
+    [InlineData(Rig.InvictaId, true, "Invicta with clutch", "Invicta background", "Calvelin logo", false)]
+    [InlineData(Rig.TellazaId, false, "Tellaza Invicta", "Tellaza Invicta background", null, false)]
+    public void PluggingAPedalInSelectsItAndShowsItsGraphics(string usbId, bool clutch, string product, string background, string logo, bool showroom)
+    {
+        var folder = Rig.NewFolder();
+        var app = AppScene.Build(folder);
+        using var standIn = new StandIn.StandInDevice(folder, usbId) { clutchConnected = clutch };
+
+        Rig.WaitFor(() => app.deviceHolder.selectedPedalInvicta != null);
+        PlayerLoop.RunFrames(2);
+
+        Assert.Equal(standIn.LinkPath, app.deviceHolder.selectedPedalInvicta.GetDeviceUSBPath());
+        Assert.Equal(product == null, app.forteModel.activeSelf);
+        Assert.Equal(product != null, app.productImage.gameObject.activeSelf);
+        Assert.Equal(product, app.productImage.sprite?.name);
+        Assert.Equal(background, app.productBackground.sprite.name);
+        Assert.Equal(logo != null, app.productLogo.gameObject.activeSelf);
+        Assert.Equal(logo, app.productLogo.sprite?.name);
+        Assert.Equal(showroom, app.showroomButton.activeSelf);
+        Assert.Equal(showroom ? 0 : 1, app.calibrationScreenOpened);
+        Assert.Equal(1, app.renderCamera.renderedFrames);
+        Assert.False(app.renderCamera.enabled);
+    }
+
+    [Fact]
+    public void UnpluggingTheSelectedPedalClearsTheSelection()
+    {
+        var folder = Rig.NewFolder();
+        var app = AppScene.Build(folder);
+        var (standIn, _) = Rig.Connect(folder);
+        Rig.WaitFor(() => app.deviceHolder.selectedPedalInvicta != null);
+
+        standIn.Dispose();
+        USBDeviceScanner.ScanDevices(folder);
+
+        Assert.Null(app.deviceHolder.selectedPedalInvicta);
+    }
+
+    [Fact]
+    public void AnOutdatedAppShowsTheButtonAndTheDialogWhoseYesOpensTheDownloadPage()
+    {
+        var folder = Rig.NewFolder();
+        using var server = new UpdateServer(new Dictionary<string, string> { ["version.txt"] = "2.1" });
+        var app = AppScene.Build(folder);
+        Assert.False(app.updateButton.gameObject.activeSelf);
+
+        Rig.WaitFor(() => app.dialog.activeSelf);
+        var opened = Rig.Console(() => app.dialogYes.onClick.Invoke());
+
+        Assert.True(app.updateButton.gameObject.activeSelf);
+        Assert.Equal("V2.1", app.updateVersionText.text);
+        Assert.Equal("Software update", app.dialogTitle.text);
+        Assert.Contains("Opening URL " + SoftwareUpdateService.updateServerURL + "download.html", opened);
+        Assert.False(app.dialog.activeSelf);
+    }
+
+    [Fact]
+    public void AnUpToDateAppKeepsTheButtonHidden()
+    {
+        var folder = Rig.NewFolder();
+        using var server = new UpdateServer(new Dictionary<string, string> { ["version.txt"] = "2.0" });
+        var app = AppScene.Build(folder);
+
+        Rig.WaitFor(() => SoftwareUpdateService.softwareUpdateState != UpdateState.Unknown);
+        PlayerLoop.RunFrames(70);
+
+        Assert.Equal(UpdateState.Official, SoftwareUpdateService.softwareUpdateState);
+        Assert.False(app.updateButton.gameObject.activeSelf);
+        Assert.False(app.dialog.activeSelf);
+    }
+
+    [Fact]
+    public void AnAppKnownToBeOutdatedOnOpeningShowsTheButtonWithoutTheDialog()
+    {
+        Rig.NewFolder();
+        SoftwareUpdateService.softwareUpdateState = UpdateState.OutDated;
+        SoftwareUpdateService.onlineVersion = new System.Version(3, 0);
+        var app = AppScene.Build(Rig.NewFolder());
+        SoftwareUpdateService.softwareUpdateState = UpdateState.OutDated;
+
+        PlayerLoop.RunFrames(2);
+
+        Assert.True(app.updateButton.gameObject.activeSelf);
+        Assert.Equal("V3.0", app.updateVersionText.text);
+        Assert.False(app.dialog.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(255, 0, 0, -1f, 0f, 1f, 1f)]
+    [InlineData(0, 0, 0, 0.5f, 0.5f, 1f, 0.5f)]
+    [InlineData(0, 0, 0, -1f, 0.5833f, 1f, 1f)]
+    public void TheLedColourComesFromThePedalElseTheSavedOneElseThePickerDefault(byte red, byte green, byte blue, float savedHue, float h, float s, float v)
+    {
+        var folder = Rig.NewFolder();
+        if (savedHue >= 0)
+        {
+            PlayerPrefs.SetFloat("InvictaPedalLEDHue", savedHue);
+            PlayerPrefs.SetFloat("InvictaPedalLEDSaturation", 1f);
+            PlayerPrefs.SetFloat("InvictaPedalLEDValue", 0.5f);
+        }
+
+        var app = AppScene.Build(folder);
+        using var standIn = new StandIn.StandInDevice(folder, Rig.InvictaId);
+        standIn.rgb[0] = red;
+        standIn.rgb[1] = green;
+        standIn.rgb[2] = blue;
+        Rig.WaitFor(() => app.deviceHolder.selectedPedalInvicta != null);
+
+        app.ledPanel.SetActive(true);
+
+        Color.RGBToHSV(app.ledPicker.colorRGB, out var pickedH, out var pickedS, out var pickedV);
+        Assert.Equal((h, s, v), (System.MathF.Round(pickedH, 4), pickedS, pickedV));
+        Assert.True(app.ledPicker.pickerObj.activeSelf);
+    }
+
+    [Fact]
+    public void APickedColourReachesThePedalItsFlashTheSavedColourAndTheLeds()
+    {
+        var folder = Rig.NewFolder();
+        var app = AppScene.Build(folder);
+        var (standIn, pedal) = Rig.Connect(folder);
+        Rig.WaitFor(() => app.deviceHolder.selectedPedalInvicta != null);
+        app.ledPanel.SetActive(true);
+
+        app.ledPicker.SetColorAndPickerPositionFromHSV(new Color(0f, 1f, 1f));
+        Rig.WaitFor(() => standIn.flash[47] == 0 && standIn.flash[45] == 255);
+
+        Assert.Equal(new byte[] { 255, 0, 0 }, standIn.rgb);
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 255, 0, 0), pedal.RGB);
+        Assert.Equal(Color.red, app.ledRenderer.material.color);
+        Assert.Equal(Color.red, app.ledRenderer.material.GetColor("_EmissionColor"));
+        Assert.Equal(new Color(1f, 0f, 0f, 0.4f), app.ledGlow.material.color);
+        Assert.Equal(new Color(1f, 1f, 1f, 0.4f), app.ledGlow.sharedMaterial.color);
+        Assert.Equal(Color.red, app.ledGlowImage.color);
+        Assert.Equal(Color.red, app.ledGlowImage.material.GetColor("_Tint"));
+        PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+        Assert.Equal(1f, PlayerPrefs.GetFloat("InvictaPedalLEDSaturation", 0f));
+        Assert.True(app.renderCamera.renderedFrames > 0);
+        standIn.Dispose();
+    }
+
+    [Fact]
+    public void WithTheLedToggleOffThePickerHides()
+    {
+        var folder = Rig.NewFolder();
+        var app = AppScene.Build(folder);
+        var (standIn, _) = Rig.Connect(folder);
+        Rig.WaitFor(() => app.deviceHolder.selectedPedalInvicta != null);
+        app.ledToggle.isOn = false;
+
+        app.ledPanel.SetActive(true);
+
+        Assert.False(app.ledPicker.pickerObj.activeSelf);
+        standIn.Dispose();
+    }
+
+    [Theory]
+    [InlineData(75f, new float[] { 0, 20, 75, 75, 80, 100 })]
+    [InlineData(90f, new float[] { 0, 20, 80, 80, 80, 100 })]
+    [InlineData(10f, new float[] { 0, 10, 10, 60, 80, 100 })]
+    public void DraggingACurvePointKeepsThePointsOrderedAndReachesThePedal(float dragTo, float[] expected)
+    {
+        var folder = Rig.NewFolder();
+        var app = AppScene.Build(folder);
+        var (standIn, pedal) = Rig.Connect(folder);
+        Rig.WaitFor(() => app.deviceHolder.selectedPedalInvicta != null);
+        var drag = app.curveSliders[2].GetComponent<EventTrigger>();
+        var popup = app.curveSliders[2].transform.GetChild(2).GetChild(0).GetChild(0).gameObject;
+
+        app.curveSliders[2].value = dragTo;
+        drag.OnPointerDown(new PointerEventData());
+        drag.OnDrag(new PointerEventData());
+        Assert.True(popup.activeSelf);
+        drag.OnEndDrag(new PointerEventData());
+        Rig.WaitFor(() => pedal.SafeFileHandleDAO.IsQueueEmptyAndTasksDone());
+
+        Assert.False(popup.activeSelf);
+        Assert.Equal(expected, System.Array.ConvertAll(app.curveSliders, s => s.value));
+        Assert.Equal(expected, app.curveChart.GetChartData().DataSets[0].Entries.ConvertAll(e => e.Value));
+        Assert.Equal(System.Array.ConvertAll(expected, e => (int)e), pedal.AnalogSettings.AnalogPins[0].responseCurve);
+        Assert.Equal(expected[2], standIn.responseCurve[0, 2]);
+        Assert.Equal(expected[3], standIn.responseCurve[0, 3]);
+        standIn.Dispose();
+    }
+}
