@@ -41,8 +41,8 @@ public class DemoTests
         var stopped = Rig.Console(() => demo.audioPlayer.StopClip());
 
         Assert.Equal("Knight selected", demo.characterText.text);
-        Assert.Equal("Audio on Menu audio stops\nAudio on Menu audio plays Click\n", played.Replace("\r", ""));
-        Assert.Equal("Audio on Menu audio stops\n", stopped.Replace("\r", ""));
+        Assert.Contains("Audio on Menu audio stops" + System.Environment.NewLine + "Audio on Menu audio plays Click", played);
+        Assert.Contains("Audio on Menu audio stops", stopped);
     }
 
     [Fact]

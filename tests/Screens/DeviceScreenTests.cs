@@ -83,11 +83,10 @@ public class DeviceScreenTests
     [Fact]
     public void AnAppKnownToBeOutdatedOnOpeningShowsTheButtonWithoutTheDialog()
     {
-        Rig.NewFolder();
+        var folder = Rig.NewFolder();
         SoftwareUpdateService.softwareUpdateState = UpdateState.OutDated;
         SoftwareUpdateService.onlineVersion = new System.Version(3, 0);
-        var app = AppScene.Build(Rig.NewFolder());
-        SoftwareUpdateService.softwareUpdateState = UpdateState.OutDated;
+        var app = AppScene.Build(folder);
 
         PlayerLoop.RunFrames(2);
 
