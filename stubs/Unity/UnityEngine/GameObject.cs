@@ -51,23 +51,11 @@ namespace UnityEngine
             {
                 if (GetComponent(require.m_Type) == null)
                 {
-                    components.Add(NewComponent(require.m_Type));
+                    Attach((Component)Activator.CreateInstance(require.m_Type));
                 }
             }
 
-            var component = new T();
-            component.gameObject = this;
-            components.Add(component);
-            if (component is MonoBehaviour behaviour)
-            {
-                PlayerLoop.behaviours.Add(behaviour);
-                if (activeInHierarchy)
-                {
-                    behaviour.Activate();
-                }
-            }
-
-            return component;
+            return (T)Attach(new T());
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
@@ -81,13 +69,17 @@ namespace UnityEngine
             return all.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
         }
 
-        private Component NewComponent(Type type)
+        private Component Attach(Component component)
         {
-            var component = (Component)Activator.CreateInstance(type);
             component.gameObject = this;
+            components.Add(component);
             if (component is MonoBehaviour behaviour)
             {
                 PlayerLoop.behaviours.Add(behaviour);
+                if (activeInHierarchy)
+                {
+                    behaviour.Activate();
+                }
             }
 
             return component;

@@ -18,9 +18,7 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
-
-        public void SetParent(Transform newParent, bool worldPositionStays)
+        public void SetParent(Transform newParent)
         {
             bool wasActive = gameObject.activeInHierarchy;
             AttachTo(newParent);
