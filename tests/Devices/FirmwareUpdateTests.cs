@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using Assets.Race_Hub_Scripts.SimSportsDevices.DataObjects.FirmwareVersions;
 using QuavaVex.Services.SoftwareUpdate;
+using QuavaVex.SimSportsDevices;
 using QuavaVex.SimSportsDevices.Devices;
 using QuavaVex.SimSportsDevices.Manager;
 using UnityEngine;
@@ -36,21 +37,38 @@ public class FirmwareUpdateTests
     }
 
     [Fact]
-    public void PedalUpdateDownloadsSetsBootLoaderModeAndStopsWithoutTheWindowsFlasher()
+    public void APedalReportingProcessorTypeZeroIsPicAndJudgedByItsVersionString()
+    {
+        var folder = Rig.NewFolder();
+        using var server = new UpdateServer(new Dictionary<string, string> { ["firmware/UGrB/date.txt"] = "2020-06-01" });
+        using var standIn = new StandIn.StandInDevice(folder, Rig.InvictaId) { processorType = 0, firmwareString = "UGrB 2020-03-01" };
+
+        var pedal = Rig.Connect(standIn);
+
+        Assert.Equal(ProcessorType.PIC, pedal.ProcessorType);
+        Assert.Equal(UpdateState.OutDated, pedal.firmWareUpdateState);
+    }
+
+    [Fact]
+    public void PedalUpdateDownloadsSetsBootLoaderModeOnThatPedalAndStopsWithoutTheWindowsFlasher()
     {
         var folder = Rig.NewFolder();
         using var server = new UpdateServer(new Dictionary<string, string> { ["firmware/STM/date.txt"] = "2021-03-15 10:00:00", ["firmware/STM/firmware.bin"] = "STM image" });
         new GameObject("devices").AddComponent<PedalDeviceHolder>();
-        var (standIn, pedal) = Rig.Connect(folder);
+        var (selectedStandIn, selected) = Rig.Connect(folder, Rig.ForteId);
+        var (standIn, pedal) = Rig.Connect(folder, Rig.TellazaId);
 
         pedal.UpdateFirmware();
         Rig.WaitFor(() => standIn.bootLoaderMode);
 
+        Assert.Same(selected, PedalDeviceHolder.instance.selectedPedalInvicta);
+        Assert.False(selectedStandIn.bootLoaderMode);
         Assert.Equal("STM image", File.ReadAllText(SoftwareUpdateService.GetDownloadFolder() + "Pedal_STM.bin"));
         Assert.True(DialogBoxHandler.notificationQueue.TryDequeue(out var notification));
-        Assert.Equal("Attempting update of Invicta Pedals", notification.Item1);
+        Assert.Equal("Attempting update of " + pedal.GetDeviceName(), notification.Item1);
         Assert.Empty(DialogBoxHandler.notificationQueue);
         standIn.Dispose();
+        selectedStandIn.Dispose();
     }
 
     [Theory]
@@ -117,8 +135,19 @@ public class FirmwareUpdateTests
     {
         var write = File.OpenHandle(standIn.LinkPath, FileMode.Open, FileAccess.Write, FileShare.ReadWrite);
         var read = File.OpenHandle(standIn.LinkPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+        var events = new List<DeviceChangedEventArgs>();
+        EventHandler<DeviceChangedEventArgs> record = (sender, e) => events.Add(e);
+        GlobalDeviceManager.DeviceChangedEvent += record;
         var lcd = (RaceLCD)GlobalDeviceManager.CreateSimSportsDevice(typeof(RaceLCD), standIn.LinkPath, write, read);
-        Rig.WaitFor(() => lcd.initialized);
+        // Registered as the scan registers a device, since no USB id names a Race LCD.
+        GlobalDeviceManager.initializingSimSportsDevices[lcd.GetDeviceHashId()] = lcd;
+        Rig.WaitFor(() => events.Count > 0);
+        GlobalDeviceManager.DeviceChangedEvent -= record;
+
+        Assert.True(lcd.initialized);
+        Assert.Equal(DeviceChangedEventType.Added, Assert.Single(events).eventType);
+        Assert.Equal(SimDeviceType.Display, events[0].deviceType);
+        Assert.Same(lcd, Assert.Single(GlobalDeviceManager.GetAllDevicesOfType(SimDeviceType.Display)));
         return lcd;
     }
 

@@ -27,6 +27,15 @@ public class PacketBuilderTests
     }
 
     [Fact]
+    public void EachSingleSetPackageUsesTheSettingByteOfItsGetPackage()
+    {
+        Assert.Equal(AnalogUtilPIC.CreateGetCalibrationMaxDataPackage(1)[2], AnalogUtilPIC.CreateSetCalibrationMaxDataPackage(1, 5)[2]);
+        Assert.Equal(AnalogUtilPIC.CreateGetCalibrationMinDataPackage(1)[2], AnalogUtilPIC.CreateSetCalibrationMinDataPackage(1, 5)[2]);
+        Assert.Equal(AnalogUtilPIC.CreateGetDeadzoneMaxDataPackage(1)[2], AnalogUtilPIC.CreateSetDeadzoneMaxDataPackage(1, 5)[2]);
+        Assert.Equal(AnalogUtilPIC.CreateGetDeadzoneMinDataPackage(1)[2], AnalogUtilPIC.CreateSetDeadzoneMinDataPackage(1, 5)[2]);
+    }
+
+    [Fact]
     public void ResponseCurveValuesAreClampedAndTheEndpointsPinned()
     {
         Assert.Equal(new byte[] { 0x02, 0x30, 0x0F, 0, 5, 100, 100 }, Head(AnalogUtilPIC.CreateSetResponseCurveValueDataPackage(0, 5, 120, 40), 7));

@@ -94,13 +94,13 @@ namespace QuavaVex.Utils
         public static byte[] CreateSetCalibrationMaxDataPackage(int pinNum, System.UInt16 value)
         {
             var valueBytes = Convert16BitToBytes(value);
-            return CreateCommandPackage(ZERO_INDEXED, pinNum, new byte[] { 0x02, 0x30, 0x04, (byte)pinNum, valueBytes[0], valueBytes[1] });
+            return CreateCommandPackage(ZERO_INDEXED, pinNum, new byte[] { 0x02, 0x30, 0x03, (byte)pinNum, valueBytes[0], valueBytes[1] });
         }
 
         public static byte[] CreateSetCalibrationMinDataPackage(int pinNum, System.UInt16 value)
         {
             var valueBytes = Convert16BitToBytes(value);
-            return CreateCommandPackage(ZERO_INDEXED, pinNum, new byte[] { 0x02, 0x30, 0x03, (byte)pinNum, valueBytes[0], valueBytes[1] });
+            return CreateCommandPackage(ZERO_INDEXED, pinNum, new byte[] { 0x02, 0x30, 0x04, (byte)pinNum, valueBytes[0], valueBytes[1] });
         }
 
         public static byte[] CreateSetDeadzoneMaxDataPackage(int pinNum, System.UInt16 value)

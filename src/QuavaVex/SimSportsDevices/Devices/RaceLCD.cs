@@ -78,6 +78,7 @@ namespace QuavaVex.SimSportsDevices.Devices
 
                 initializingCurrently = false;
                 initialized = true;
+                QuavaVex.SimSportsDevices.Manager.GlobalDeviceManager.MoveFromInitializingToConnected(this);
             });
         }
 

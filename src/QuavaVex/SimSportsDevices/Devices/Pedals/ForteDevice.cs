@@ -104,8 +104,8 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
             : base(USBPath,
                 writeHandle, readHandle, bufferSize)
         {
-            // Defaults to STM; Initialize sets it again only when the device reports type 1.
-            _processorType = ProcessorType.STM;
+            // Defaults to PIC; Initialize sets STM when the device reports type 1.
+            _processorType = ProcessorType.PIC;
 
             // The services are built before Initialize because its background task uses them at
             // once.
@@ -266,8 +266,8 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
         }
 
         /// <summary>
-        /// Sends boot loader mode to the selected Invicta pedal in the holder, not necessarily to
-        /// this instance, then runs the STM flash batch file and waits for it to finish.
+        /// Sends boot loader mode to this pedal, then runs the STM flash batch file and waits for it
+        /// to finish.
         /// </summary>
         public override void UpdateFirmware()
         {
@@ -282,7 +282,7 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
                     }
 
                     DialogBoxHandler.notificationQueue.Enqueue(("Attempting update of " + GetDeviceName(), 0f)); 
-                    PedalDeviceHolder.instance.selectedPedalInvicta?.analogService.SetBootLoaderMode();
+                    analogService.SetBootLoaderMode();
 
                     string toolPath = SoftwareUpdateService.GetInstallFolderPath() + @"Firmware Update Tools\STM\";
 
