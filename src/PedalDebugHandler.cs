@@ -1,3 +1,5 @@
+using System.Linq;
+using Assets.Race_Hub_Scripts.SimSportsDevices.DataObjects;
 using QuavaVex.SimSportsDevices;
 using UnityEngine;
 
@@ -9,6 +11,9 @@ public static class PedalDebugHandler
     public static void DecipherEvent(DevicePropertyEventArgs e)
     {
         string pin = e.pin < 0 ? "the device" : ((PedalPin)e.pin).ToString();
-        Debug.Log("Pedal event: " + e.eventType + " of " + pin + " is now " + e.value);
+        object value = e.value is PedalInputHolder[] inputs
+            ? string.Join(", ", inputs.Select((input, i) => (PedalPin)i + " linearized " + input.linearized))
+            : e.value;
+        Debug.Log("Pedal event: " + e.eventType + " of " + pin + " is now " + value);
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// One point of a pin's response curve: a value entered for it is kept in the selected pedal's
-/// settings and sent to the pedal.
+/// settings, sent to the pedal and saved on it.
 /// </summary>
 public class ResponseCurveInputSlider : MonoBehaviour
 {
@@ -26,5 +26,6 @@ public class ResponseCurveInputSlider : MonoBehaviour
         var package = AnalogUtilPIC.CreateSetResponseCurveValueDataPackage((int)pedalPin, curveIndex, output, input);
         var DAO = pedal.analogService.DAO;
         DAO.queue.Enqueue(() => DAO.SendDataWithReturn(package, 0));
+        PedalDeviceHolder.instance.StartSaveCoroutine();
     }
 }

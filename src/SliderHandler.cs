@@ -69,8 +69,10 @@ public class SliderHandler : MonoBehaviour
 
     void ApplyFillUIGradientColorStyle()
     {
-        fillUiGradient.EffectGradient.colorKeys[0].color = ColorStyleUtil.instance.GetColorFromStyle(fillUiGradientColorLeft);
-        fillUiGradient.EffectGradient.colorKeys[1].color = ColorStyleUtil.instance.GetColorFromStyle(fillUiGradientColorRight);
+        var colorKeys = fillUiGradient.EffectGradient.colorKeys;
+        colorKeys[0].color = ColorStyleUtil.instance.GetColorFromStyle(fillUiGradientColorLeft);
+        colorKeys[1].color = ColorStyleUtil.instance.GetColorFromStyle(fillUiGradientColorRight);
+        fillUiGradient.EffectGradient.colorKeys = colorKeys;
     }
 
     /// <summary>

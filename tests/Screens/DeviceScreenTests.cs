@@ -131,7 +131,11 @@ public class DeviceScreenTests
         var (standIn, pedal) = Rig.Connect(folder);
         Rig.WaitFor(() => app.deviceHolder.selectedPedalInvicta != null);
         app.ledPanel.SetActive(true);
+        PlayerLoop.RunFrames(3);
+        var renderedBefore = app.renderCamera.renderedFrames;
 
+        app.ledPicker.SetColorAndPickerPositionFromHSV(new Color(0.3f, 1f, 1f));
+        PlayerLoop.RunFrame();
         app.ledPicker.SetColorAndPickerPositionFromHSV(new Color(0f, 1f, 1f));
         Rig.WaitFor(() => standIn.flash[47] == 0 && standIn.flash[45] == 255);
 
@@ -145,7 +149,7 @@ public class DeviceScreenTests
         Assert.Equal(Color.red, app.ledGlowImage.material.GetColor("_Tint"));
         PlayerPrefs.FilePath = PlayerPrefs.FilePath;
         Assert.Equal(1f, PlayerPrefs.GetFloat("InvictaPedalLEDSaturation", 0f));
-        Assert.True(app.renderCamera.renderedFrames > 0);
+        Assert.Equal(2, app.renderCamera.renderedFrames - renderedBefore);
         standIn.Dispose();
     }
 
@@ -190,6 +194,7 @@ public class DeviceScreenTests
         Assert.Equal(System.Array.ConvertAll(expected, e => (int)e), pedal.AnalogSettings.AnalogPins[0].responseCurve);
         Assert.Equal(expected[2], standIn.responseCurve[0, 2]);
         Assert.Equal(expected[3], standIn.responseCurve[0, 3]);
+        Rig.WaitFor(() => standIn.flash[10] == expected[2] && standIn.flash[11] == expected[3]);
         standIn.Dispose();
     }
 }
