@@ -53,13 +53,14 @@ public class AppScene
     public Text styledText;
     public TextMeshProUGUI styledTextMesh;
     public Image borderedBackground;
+    public Text panelTitle;
 
     public static AppScene Build(string deviceFolder)
     {
         var scene = new AppScene { root = new GameObject("App") };
         scene.root.SetActive(false);
-        scene.BuildStyledParts();
         scene.BuildServices(deviceFolder);
+        scene.BuildStyledParts();
         scene.BuildProductGraphics();
         scene.BuildLEDScreen();
         scene.BuildResponseCurve();
@@ -70,10 +71,6 @@ public class AppScene
         return scene;
     }
 
-    /// <summary>
-    /// These come before ColorStyleUtil, so their first apply in OnEnable finds no theme yet and
-    /// Start applies it again.
-    /// </summary>
     void BuildStyledParts()
     {
         var buttonStyle = Make<UIColorObjectSetGenericButtonSingle>(root, "Styled button");
@@ -102,10 +99,14 @@ public class AppScene
         };
         panel.AddComponent<UIColorObjectSetGeneric>().colorObject = new ColorObject
         {
-            texts = new[] { new ColorText { text = MakeText(panel, "Title", "Settings"), colorStyleName = ColorStyleNames.Text } }
+            texts = new[] { new ColorText { text = panelTitle = MakeText(panel, "Title", "Settings"), colorStyleName = ColorStyleNames.Primary } }
         };
     }
 
+    /// <summary>
+    /// The theme comes first, as the app's script order has ColorStyleUtil wake before the parts
+    /// it colours.
+    /// </summary>
     void BuildServices(string deviceFolder)
     {
         var services = Child(root, "Services");
@@ -206,6 +207,8 @@ public class AppScene
 
         ledToggle = Make<Toggle>(ledPanel, "LED toggle");
         ledToggleButton = ledToggle.gameObject.AddComponent<ToggleButtonHandler>();
+        ledToggleButton.toggle = ledToggle;
+        ledToggle.onValueChanged.AddListener(ledToggleButton.SetButtonState);
         ledToggleButton.textOn = MakeText(ledToggle.gameObject, "On label");
         ledToggleButton.textOff = MakeText(ledToggle.gameObject, "Off label");
         ledToggleButton.textOnString = "LED on";
@@ -271,8 +274,10 @@ public class AppScene
         steppedSlider.sliderArea = Child(steppedSlider.gameObject, "Area").transform as RectTransform;
         steppedSlider.sliderArea.rect = new Rect(0, 0, 300, 20);
         steppedSlider.sliderArea.position = new Vector3(400, 100, 0);
-        steppedSlider.pipPrefab = Child(null, "Pip");
-        steppedSlider.pipPrefab.SetActive(false);
+        // A prefab asset is active but not in the shown scene, so its copies are active.
+        var prefabs = Child(null, "Prefab assets");
+        prefabs.SetActive(false);
+        steppedSlider.pipPrefab = Child(prefabs, "Pip");
         steppedSlider.pips = new List<GameObject>();
         steppedSlider.pipHolder = Child(steppedSlider.gameObject, "Pips");
         steppedSlider.fillUiGradient = Make<UIGradient>(steppedSlider.gameObject, "Fill");

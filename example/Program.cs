@@ -33,7 +33,7 @@ public static class Program
         RunFrames(70);
         var pedal = app.deviceHolder.selectedPedalInvicta;
         Show("Pedal", pedal.GetDeviceName() + ", firmware " + pedal.GetFirmwareString() + ", " + pedal.firmWareUpdateState + ", clutch " + (pedal.ClutchConnected ? "connected" : "not connected"));
-        Show("Product graphics", app.productImage.sprite + " / " + app.productLEDImage.sprite + " / " + app.productBackground.sprite + " / logo " + (app.productLogo.gameObject.activeSelf ? app.productLogo.sprite.ToString() : "hidden") + "; showroom button " + Visible(app.showroomButton) + "; 3D camera rendered " + app.renderCamera.renderedFrames + " frame(s)");
+        Show("Product graphics", (app.forteModel.activeSelf ? "3D model " + app.forteModel.name : app.productImage.sprite + " / " + app.productLEDImage.sprite) + " / " + app.productBackground.sprite + " / logo " + (app.productLogo.gameObject.activeSelf ? app.productLogo.sprite.ToString() : "hidden") + "; showroom button " + Visible(app.showroomButton) + "; 3D camera rendered " + app.renderCamera.renderedFrames + " frame(s)");
         Show("Notification", app.notificationText.text);
         var inputs = pedal.analogService.GetAnalogInputs();
         Show("Live inputs", "throttle " + inputs[0].linearized / 10f + "%, brake " + inputs[1].linearized / 10f + "%, clutch " + inputs[2].linearized / 10f + "%");
@@ -49,7 +49,7 @@ public static class Program
         app.ledPicker.SetColorAndPickerPositionFromHSV(new Color(0.33f, 1f, 1f));
         RunFrames(90);
         Show("LED colour picked", "pedal LED " + pedal.RGB + ", 3D LED " + app.ledRenderer.material.color + ", glow " + app.ledGlow.material.color + ", saved hue " + PlayerPrefs.GetFloat("InvictaPedalLEDHue", -1));
-        app.ledToggleButton.SetButtonState(false);
+        app.ledToggle.isOn = false;
         RunFrames(1);
         Show("LED toggle", "on graphics " + Visible(app.ledToggleButton.toggleGraphicsOn) + ", off graphics " + Visible(app.ledToggleButton.toggleGraphicsOff) + ", labels " + app.ledToggleButton.textOn.text + " / " + app.ledToggleButton.textOff.text);
 
@@ -70,7 +70,7 @@ public static class Program
         app.steppedSlider.slider.value = 3.3f;
         RunFrames(1);
         var keys = app.steppedSlider.fillUiGradient.EffectGradient.colorKeys;
-        Show("Stepped slider dragged to 3.3", app.steppedSlider.pips.Count + " pips, value " + app.steppedSlider.slider.value + ", gradient " + keys[0].color + " to " + keys[1].color);
+        Show("Stepped slider dragged to 3.3", app.steppedSlider.pips.FindAll(p => p.activeInHierarchy).Count + " pips shown, value " + app.steppedSlider.slider.value + ", gradient " + keys[0].color + " to " + keys[1].color);
 
         Input.mousePosition = new Vector3(300, 200, 0);
         app.tooltipInstantiator.OnPointerEnter(new PointerEventData());
@@ -82,7 +82,7 @@ public static class Program
         Show("Pointer moves", "tooltip " + Visible(tooltip));
 
         app.modalAnimation.openModalWindow();
-        Show("Colour styles", "button " + app.styledButtonImage.color + ", image " + app.styledImage.color + ", slider " + app.styledSliderImage.color + ", text " + app.styledText.color + ", text mesh " + app.styledTextMesh.color + ", bordered background " + app.borderedBackground.color);
+        Show("Colour styles", "button " + app.styledButtonImage.color + ", image " + app.styledImage.color + ", slider " + app.styledSliderImage.color + ", text " + app.styledText.color + ", text mesh " + app.styledTextMesh.color + ", bordered background " + app.borderedBackground.color + ", panel title " + app.panelTitle.color);
 
         RunDemo();
         pedal.UpdateFirmware();
@@ -110,9 +110,9 @@ public static class Program
         demo.audioPlayer.StopClip();
         demo.menuButtons.MoveRight();
         RunFrames(1);
-        Show("Swipe menu moved right", "shown titles: " + string.Join(", ", Array.FindAll(demo.menuTexts, t => t.enabled).Length) + " (" + Array.Find(demo.menuTexts, t => t.enabled).GetComponent<TextMesh>().text + ")");
+        Show("Swipe menu moved right", "centred " + Array.Find(demo.menuItems, SwipeMenu.Menu.instance.MenuCentred).gameObject.name + "; shown titles: " + string.Join(", ", Array.ConvertAll(Array.FindAll(demo.menuTexts, t => t.enabled), t => t.GetComponent<TextMesh>().text)));
         demo.starUpdater.UpdateStar();
-        demo.colourUpdater.UpdateColour(demo.menuItems[2]);
+        demo.colourUpdater.UpdateColour(demo.menuItems[0]);
         Show("Menu item clicked", demo.loadText.text + ", star 1 " + demo.stars[0].sprite + ", text colour " + demo.colourText.color);
         Input.SetAxis("Mouse X", 0.25f);
         Show("Mouse axis x", Helper.GetMouseAxis(MouseAxis.x).ToString());

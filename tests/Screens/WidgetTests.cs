@@ -5,10 +5,9 @@ using Xunit;
 public class WidgetTests
 {
     [Fact]
-    public void StyleColoursLandOnEachPartAndAFailedFirstApplyIsRetriedInStart()
+    public void StyleColoursLandOnEachPartAsTheSceneStarts()
     {
         var app = AppScene.Build(Rig.NewFolder());
-        Assert.Equal(Color.white, app.styledButtonImage.color);
 
         PlayerLoop.RunFrame();
 
@@ -19,6 +18,21 @@ public class WidgetTests
         Assert.Equal(styles.GetColorFromStyle(ColorStyleNames.Text), app.styledText.color);
         Assert.Equal(styles.GetColorFromStyle(ColorStyleNames.Secondary), app.styledTextMesh.color);
         Assert.Equal(styles.GetColorFromStyle(ColorStyleNames.Background), app.borderedBackground.color);
+        Assert.Equal(styles.GetColorFromStyle(ColorStyleNames.Primary), app.panelTitle.color);
+    }
+
+    [Fact]
+    public void AStyleThatFoundNoThemeOnEnableIsAppliedInStart()
+    {
+        Rig.NewFolder();
+        var image = SceneParts.Make<UnityEngine.UI.Image>(null, "Styled image");
+        image.gameObject.AddComponent<UIColorObjectSetGenericImageSingle>();
+        Assert.Equal(Color.white, image.color);
+        new GameObject("Theme").AddComponent<ColorStyleUtil>().colors = new[] { Color.red };
+
+        PlayerLoop.RunFrame();
+
+        Assert.Equal(Color.red, image.color);
     }
 
     [Fact]
@@ -39,6 +53,7 @@ public class WidgetTests
 
         Assert.Equal(new[] { 280f, 340f, 400f, 460f, 520f }, stepped.pips.ConvertAll(p => p.transform.position.x));
         Assert.All(stepped.pips, p => Assert.Same(stepped.pipHolder.transform, p.transform.parent));
+        Assert.All(stepped.pips, p => Assert.True(p.activeInHierarchy));
         Assert.Equal(9f, stepped.slider.value);
         stepped.slider.value = 3.3f;
         PlayerLoop.RunFrame();
@@ -119,7 +134,7 @@ public class WidgetTests
         Assert.Equal("LED on", toggle.textOn.text);
         Assert.Equal("LED off", toggle.textOff.text);
 
-        toggle.SetButtonState(false);
+        app.ledToggle.isOn = false;
 
         Assert.False(toggle.toggleGraphicsOn.activeSelf);
         Assert.True(toggle.toggleGraphicsOff.activeSelf);
