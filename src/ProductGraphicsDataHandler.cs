@@ -99,6 +99,7 @@ public class ProductGraphicsDataHandler
             if (image == null)
             {
                 Debug.LogError("Image or sprite is null in ProductGraphicsDataHandler. This is not allowed.");
+                continue;
             }
             image.gameObject.SetActive(true);
             image.sprite = spr;

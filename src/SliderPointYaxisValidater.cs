@@ -186,9 +186,7 @@ public class SliderPointYaxisValidater : MonoBehaviour
             }
             else if (inputVal <= nv[0]){
                 // When point 1 falls to point 0's value, point 0 is pinned to 0.
-                if (xPosition == 1f)
-                    inputVal = 0f;
-                setSingleValue(inputVal, (int)sliderPoints[2]);
+                setSingleValue(xPosition == 1f ? 0f : inputVal, (int)sliderPoints[2]);
             }
         }
         if (xPosition == 3f)

@@ -146,8 +146,9 @@ public class ToolTipInstantiator : MonoBehaviour, IPointerEnterHandler, IEventSy
             Debug.LogWarning("ToolTip handler doesn't exist! Are you doing this before Start or something?");
             return;
         }
-        // Each show re-subscribes the handler to this string, and the text arrives through the
-        // localization event rather than being set directly.
+        // Each show moves the handler's subscription from its previous string to this one, and the
+        // text arrives through the localization event rather than being set directly.
+        ToolTipHolder.GetToolTipHandler().ToolTipLocalizationEventRemove();
         ToolTipHolder.GetToolTipHandler().SetToolTipString(toolTipLocalizedString);
         ToolTipHolder.GetToolTipHandler().ToolTipLocalizationEventAdd();
 

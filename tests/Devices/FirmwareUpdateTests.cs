@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Assets.Race_Hub_Scripts.SimSportsDevices.DataObjects.FirmwareVersions;
+using QuavaVex.Services;
 using QuavaVex.Services.SoftwareUpdate;
+using QuavaVex.Services.USBHandler;
 using QuavaVex.SimSportsDevices;
 using QuavaVex.SimSportsDevices.Devices;
 using QuavaVex.SimSportsDevices.Manager;
@@ -105,6 +107,26 @@ public class FirmwareUpdateTests
         Assert.StartsWith("fwApp:" + SoftwareUpdateService.GetInstallFolderPath(), File.ReadAllText(SoftwareUpdateService.GetDownloadFolder() + "fwApp.txt"));
         Assert.False(File.Exists(SoftwareUpdateService.GetDownloadFolder() + "filePath.txt"));
         Assert.False(standIn.bootLoaderMode);
+        lcd.Dispose();
+    }
+
+    [Fact]
+    public void FirmwareThatFailsToParseIsReportedAndEndsInitializingWithoutConnecting()
+    {
+        var folder = Rig.NewFolder();
+        ErrorInformer.errorMessages.Clear();
+        using var pedalStandIn = new StandIn.StandInDevice(folder, Rig.InvictaId) { firmwareString = "Mar 15" };
+        using var lcdStandIn = new StandIn.StandInDevice(folder, "vid_2433&pid_1000") { lcdFirmwareString = "AB 2020-03-01 UGT G4" };
+        var write = File.OpenHandle(lcdStandIn.LinkPath, FileMode.Open, FileAccess.Write, FileShare.ReadWrite);
+        var read = File.OpenHandle(lcdStandIn.LinkPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+
+        var lcd = GlobalDeviceManager.CreateSimSportsDevice(typeof(RaceLCD), lcdStandIn.LinkPath, write, read);
+        USBDeviceScanner.ScanDevices(folder);
+        Rig.WaitFor(() => ErrorInformer.errorMessages.Count == 2);
+
+        var pedal = Assert.Single(GlobalDeviceManager.initializingSimSportsDevices.Values);
+        Assert.All(new[] { lcd, pedal }, device => Assert.False(device.initializingCurrently || device.initialized));
+        Assert.Empty(GlobalDeviceManager.connectedSimSportsDevices);
         lcd.Dispose();
     }
 

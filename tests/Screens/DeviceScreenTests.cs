@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using QuavaVex.Services.SoftwareUpdate;
 using QuavaVex.Services.USBHandler;
+using QuavaVex.SimSportsDevices;
+using Race_Hub_Scripts.SimSportsDevices.DataObjects;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -31,6 +34,27 @@ public class DeviceScreenTests
         Assert.Equal(showroom ? 0 : 1, app.calibrationScreenOpened);
         Assert.Equal(1, app.renderCamera.renderedFrames);
         Assert.False(app.renderCamera.enabled);
+    }
+
+    [Fact]
+    public void AWheelbaseModelLeavesThePedalShowroomAlone()
+    {
+        var folder = Rig.NewFolder();
+        var app = AppScene.Build(folder);
+        var wheelbaseModel = new GameObject("Wheelbase 3D model");
+        PanelProductGraphicsHandler.instance.wheelbaseProductGraphicsDataHandlers.Add(new ProductGraphicsDataHandler { deviceClass = SimDeviceClass.Forte, deviceManufacturer = SimDeviceManufacturer.Calvelin, Use3DModel = true, ModelObject3D = wheelbaseModel });
+        PanelProductGraphicsHandler.instance.gameObject.SetActive(false);
+        PanelProductGraphicsHandler.instance.gameObject.SetActive(true);
+        var (standIn, _) = Rig.Connect(folder);
+        Rig.WaitFor(() => app.calibrationScreenOpened == 1);
+
+        PanelProductGraphicsHandler.ActivateCurrentDevice(new SimSportsDeviceIdentifier(SimDeviceType.Wheelbase, SimDeviceClass.Forte, SimDeviceManufacturer.Calvelin));
+        PlayerLoop.RunFrames(2);
+
+        Assert.True(wheelbaseModel.activeSelf);
+        Assert.False(app.showroomButton.activeSelf);
+        Assert.Equal(1, app.calibrationScreenOpened);
+        standIn.Dispose();
     }
 
     [Fact]
@@ -169,32 +193,37 @@ public class DeviceScreenTests
     }
 
     [Theory]
-    [InlineData(75f, new float[] { 0, 20, 75, 75, 80, 100 })]
-    [InlineData(90f, new float[] { 0, 20, 80, 80, 80, 100 })]
-    [InlineData(10f, new float[] { 0, 10, 10, 60, 80, 100 })]
-    public void DraggingACurvePointKeepsThePointsOrderedAndReachesThePedal(float dragTo, float[] expected)
+    [InlineData(2, 75f, new float[] { 10, 20, 75, 75, 80, 100 })]
+    [InlineData(2, 90f, new float[] { 10, 20, 80, 80, 80, 100 })]
+    [InlineData(2, 10f, new float[] { 10, 10, 10, 60, 80, 100 })]
+    [InlineData(1, 5f, new float[] { 0, 5, 40, 60, 80, 100 })]
+    public void DraggingACurvePointKeepsThePointsOrderedAndReachesThePedal(int point, float dragTo, float[] expected)
     {
         var folder = Rig.NewFolder();
         var app = AppScene.Build(folder);
         var (standIn, pedal) = Rig.Connect(folder);
         Rig.WaitFor(() => app.deviceHolder.selectedPedalInvicta != null);
-        var drag = app.curveSliders[2].GetComponent<EventTrigger>();
-        var popup = app.curveSliders[2].transform.GetChild(2).GetChild(0).GetChild(0).gameObject;
+        void Drag(int dragged, float value)
+        {
+            var drag = app.curveSliders[dragged].GetComponent<EventTrigger>();
+            var popup = app.curveSliders[dragged].transform.GetChild(2).GetChild(0).GetChild(0).gameObject;
+            drag.OnPointerDown(new PointerEventData());
+            app.curveSliders[dragged].value = value;
+            drag.OnDrag(new PointerEventData());
+            Assert.True(popup.activeSelf);
+            drag.OnEndDrag(new PointerEventData());
+            Assert.False(popup.activeSelf);
+        }
 
-        app.curveSliders[2].value = dragTo;
-        drag.OnPointerDown(new PointerEventData());
-        drag.OnDrag(new PointerEventData());
-        Assert.True(popup.activeSelf);
-        drag.OnEndDrag(new PointerEventData());
+        Drag(0, 10);
+        Drag(point, dragTo);
         Rig.WaitFor(() => pedal.SafeFileHandleDAO.IsQueueEmptyAndTasksDone());
 
-        Assert.False(popup.activeSelf);
         Assert.Equal(expected, System.Array.ConvertAll(app.curveSliders, s => s.value));
         Assert.Equal(expected, app.curveChart.GetChartData().DataSets[0].Entries.ConvertAll(e => e.Value));
         Assert.Equal(System.Array.ConvertAll(expected, e => (int)e), pedal.AnalogSettings.AnalogPins[0].responseCurve);
-        Assert.Equal(expected[2], standIn.responseCurve[0, 2]);
-        Assert.Equal(expected[3], standIn.responseCurve[0, 3]);
-        Rig.WaitFor(() => standIn.flash[10] == expected[2] && standIn.flash[11] == expected[3]);
+        Assert.Equal(System.Array.ConvertAll(expected, e => (int)e), Enumerable.Range(0, 6).Select(i => standIn.responseCurve[0, i]));
+        Rig.WaitFor(() => Enumerable.Range(0, 6).All(i => standIn.flash[8 + i] == expected[i]));
         standIn.Dispose();
     }
 }

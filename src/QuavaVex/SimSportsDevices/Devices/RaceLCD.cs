@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using QuavaVex.Services;
 using QuavaVex.Services.SDCardServices;
 using QuavaVex.Services.SoftwareUpdate;
 using QuavaVex.SimSportsDevices;
@@ -79,7 +80,13 @@ namespace QuavaVex.SimSportsDevices.Devices
                 initializingCurrently = false;
                 initialized = true;
                 QuavaVex.SimSportsDevices.Manager.GlobalDeviceManager.MoveFromInitializingToConnected(this);
-            });
+            }).ContinueWith(task =>
+            {
+                // A firmware read or parse that throws is reported and ends initializing; the device
+                // is not marked initialized.
+                initializingCurrently = false;
+                ErrorInformer.AddErrorMessage("RaceLCD.Initialize encountered an exception.\n" + task.Exception.InnerException.Message);
+            }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         public override string GetFirmwareString() => firmwareString;
@@ -140,7 +147,7 @@ namespace QuavaVex.SimSportsDevices.Devices
                     }
 
                     // The path is quoted so spaces in the download folder survive as one argument.
-                    System.Diagnostics.Process.Start(updaterPath, "\"" + filePath + "\"");
+                    System.Diagnostics.Process.Start(updaterPath, "\"" + filePath + "\"")?.Dispose();
                 };
                 safeFileHandleDAO.queue.Enqueue(localAction);
             });

@@ -226,7 +226,13 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
                         ErrorInformer.AddErrorMessage("SimSportsPedal.Initialize encountered an exception.. Disposing object.\n"+e.Message);
                         this.Dispose();
                     }
-                }));
+                })).ContinueWith(task =>
+                {
+                    // A firmware read or parse that throws is reported and ends initializing; the device
+                    // is not marked initialized.
+                    initializingCurrently = false;
+                    ErrorInformer.AddErrorMessage("SimSportsPedal.Initialize encountered an exception.\n" + task.Exception.InnerException.Message);
+                }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         /// <summary>
@@ -296,7 +302,7 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
                         return;
                     }
 
-                    Process runTime = new Process();
+                    using Process runTime = new Process();
                     runTime.StartInfo.CreateNoWindow = true;
                     runTime.StartInfo.WorkingDirectory = toolPath;
                     runTime.StartInfo.FileName = "SilentCMD.exe";
