@@ -119,7 +119,6 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
 
 
             latestInput = new Assets.Race_Hub_Scripts.SimSportsDevices.DataObjects.PedalInputHolder[NUMBER_OF_ANALOG_PINS];
-            latestInput = new Assets.Race_Hub_Scripts.SimSportsDevices.DataObjects.PedalInputHolder[NUMBER_OF_ANALOG_PINS];
             flashContents = new List<byte>();
             // Called last so all services and buffers exist before the worker thread touches them.
             Initialize();
@@ -157,7 +156,7 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
 
         protected override void Initialize()
         {
-            Task.Run(new Action (
+            Task.Run(
                 () =>
                 {
                     initializingCurrently = true;
@@ -226,7 +225,7 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
                         ErrorInformer.AddErrorMessage("SimSportsPedal.Initialize encountered an exception.. Disposing object.\n"+e.Message);
                         this.Dispose();
                     }
-                })).ContinueWith(task =>
+                }).ContinueWith(task =>
                 {
                     // A firmware read or parse that throws is reported and ends initializing; the device
                     // is not marked initialized.
