@@ -161,17 +161,17 @@ namespace QuavaVex.SimSportsDevices.Devices
         /// </summary>
         private void CheckDeviceVersion(string firmwareString)
         {
-            string rA_CSblite_GTX_DateFirmware = SoftwareUpdateService.GetFirmwareType(firmwareString);
+            string firmwareType = SoftwareUpdateService.GetFirmwareType(firmwareString);
 
-            DateTime rA_CSblite_GTX_DateTime = SoftwareUpdateService.GetFirmwareDate(firmwareString);
+            DateTime firmwareDate = SoftwareUpdateService.GetFirmwareDate(firmwareString);
 
-            DateTime rA_CSblite_GTX_DateFirmwareBeneFeat =
+            DateTime beneFeatureDate =
                 new DateTime(2019, 6, 1);
 
-            DateTime rA_CSblite_GTX_DateFirmwareBeneRCT =
+            DateTime beneRCTDate =
                 new DateTime(2019, 8, 12);
 
-            DateTime rA_CSblite_GTX_DateUniversal = new DateTime(2020, 1, 1);
+            DateTime universalDate = new DateTime(2020, 1, 1);
 
             // Strings without "UGT G4" are treated as the first hardware version, which counts as
             // compatible only for one exact firmware date.
@@ -184,7 +184,7 @@ namespace QuavaVex.SimSportsDevices.Devices
                 externalLedCount = 6;
                 backLitButtonCount = 0;
 
-                if (rA_CSblite_GTX_DateTime == new DateTime(2017, 3, 18))
+                if (firmwareDate == new DateTime(2017, 3, 18))
                 {
                     compatible = Compatible.isCompatible;
                 }
@@ -197,26 +197,26 @@ namespace QuavaVex.SimSportsDevices.Devices
             {
                 // The firmware type's first two characters pick the hardware family and the next
                 // two pick the revision; a type shorter than four characters throws here.
-                string rCSXGTX = rA_CSblite_GTX_DateFirmware.Substring(0, 2);
+                string hardwareType = firmwareType.Substring(0, 2);
 
 
-                string CSXGTX = rA_CSblite_GTX_DateFirmware.Substring(2, 2);
+                string hardwareRevision = firmwareType.Substring(2, 2);
 
                 //hardware 'type'
-                if (rCSXGTX == "CC")
+                if (hardwareType == "CC")
                 {
                     //device naming based on hardware type
-                    if (CSXGTX == "rA")
+                    if (hardwareRevision == "rA")
                     {
                         name = "ObvaRo CSX 1";
                         raceLCDHardwareVersion = RaceLCDHardwareVersion.CSX1;
                     }
-                    else if (CSXGTX == "rC")
+                    else if (hardwareRevision == "rC")
                     {
                         name = "ObvaRo CSX 2";
                         raceLCDHardwareVersion = RaceLCDHardwareVersion.CSX2;
                     }
-                    else if (CSXGTX == "rE")
+                    else if (hardwareRevision == "rE")
                     {
                         name = "ObvaRo GT-X";
                         raceLCDHardwareVersion = RaceLCDHardwareVersion.GTX;
@@ -232,15 +232,15 @@ namespace QuavaVex.SimSportsDevices.Devices
                     backLitButtonCount = 16;
                     rGBVersion = RGBVersion.NonRGB;
                 }
-                else if (rCSXGTX == "UG")
+                else if (hardwareType == "UG")
                 {
-                    if (CSXGTX == "rB")
+                    if (hardwareRevision == "rB")
                     {
                         name = "Race LCD v2";
                         raceLCDHardwareVersion = RaceLCDHardwareVersion.RaceLCDv2;
                         rGBVersion = RGBVersion.NonRGB;
                     }
-                    else if (CSXGTX == "rD")
+                    else if (hardwareRevision == "rD")
                     {
                         name = "Race LCD v2 RGB";
                         raceLCDHardwareVersion = RaceLCDHardwareVersion.RaceLCDv2RGB;
@@ -263,19 +263,19 @@ namespace QuavaVex.SimSportsDevices.Devices
 
 
                 //device/bene release
-                if (rA_CSblite_GTX_DateTime > rA_CSblite_GTX_DateUniversal)
+                if (firmwareDate > universalDate)
                 {
                     raceLCDFeatVersion = RaceLCDFeatureVersion.fv2_3; //post universal release
                 }
-                else if (rA_CSblite_GTX_DateTime == rA_CSblite_GTX_DateUniversal)
+                else if (firmwareDate == universalDate)
                 {
                     raceLCDFeatVersion = RaceLCDFeatureVersion.fv2_3; //on universal release
                 }
-                else if (rA_CSblite_GTX_DateTime >= rA_CSblite_GTX_DateFirmwareBeneRCT)
+                else if (firmwareDate >= beneRCTDate)
                 {
                     raceLCDFeatVersion = RaceLCDFeatureVersion.fv2_2; //post bene RCT
                 }
-                else if (rA_CSblite_GTX_DateTime >= rA_CSblite_GTX_DateFirmwareBeneFeat)
+                else if (firmwareDate >= beneFeatureDate)
                 {
                     raceLCDFeatVersion = RaceLCDFeatureVersion.fv2_1; //post bene feature/pre bene RCT
                 }
