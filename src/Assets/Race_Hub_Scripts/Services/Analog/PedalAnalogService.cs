@@ -36,7 +36,7 @@ namespace Assets.Race_Hub_Scripts.Services.Analog
                 var returnPackage = DAO.SendDataWithReturn(AnalogUtilPIC.CreateGetAnalogInputsDataPackage(), 0);
                 DAO.isSendingDirect = false;
 
-                PedalInputHolder[] PedalInputHolders = new PedalInputHolder[3];
+                PedalInputHolder[] PedalInputHolders = new PedalInputHolder[pedal.NUMBER_OF_ANALOG_PINS];
 
                 for (int i = 0; i < this.deviceAnalogSettings.AnalogPins.Length; i++)
                 {
