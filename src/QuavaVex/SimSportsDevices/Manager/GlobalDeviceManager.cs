@@ -106,7 +106,7 @@ namespace QuavaVex.SimSportsDevices.Manager
         {
             // Returns null when type is not a discovered implementation. The type needs a public
             // constructor taking (string, SafeFileHandle, SafeFileHandle), or Activator throws.
-            return (from Type implementation in SimSportsDeviceTypes where implementation == type select Activator.CreateInstance(implementation, USBPath, writeHandle, readHandle)).Cast<SimSportsDevice>().FirstOrDefault();
+            return (from implementation in SimSportsDeviceTypes where implementation == type select Activator.CreateInstance(implementation, USBPath, writeHandle, readHandle)).Cast<SimSportsDevice>().FirstOrDefault();
         }
 
         public static ConcurrentDictionary<Type, string[]> GetSimSportsDeviceIdsDict()
@@ -141,8 +141,7 @@ namespace QuavaVex.SimSportsDevices.Manager
             // assemblies, and GetTypes can throw ReflectionTypeLoadException.
             return AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(assembly => assembly.GetTypes().Where(
-                        type => type.IsInterface == false && interfaceType.IsAssignableFrom(type) && type.IsAbstract == false))
-                .Select(implementation => implementation);
+                        type => type.IsInterface == false && interfaceType.IsAssignableFrom(type) && type.IsAbstract == false));
         }
     }
 }
