@@ -52,11 +52,11 @@ public class PanelProductGraphicsHandler : MonoBehaviour
     /// Every handler in a list gets the same target image lists, so whichever handler updates last
     /// decides what those images show.
     /// </summary>
-    void SetupDataHandlers(ProductGraphicsImageTargets graphicsDataHandler, List<ProductGraphicsDataHandler> dataHandlers, SimDeviceType deviceType)
+    void SetupDataHandlers(ProductGraphicsImageTargets imageTargets, List<ProductGraphicsDataHandler> dataHandlers, SimDeviceType deviceType)
     {
         foreach (var handler in dataHandlers)
         {
-            handler.SetImageLists(graphicsDataHandler.productImages, graphicsDataHandler.ProductLEDImages, graphicsDataHandler.productBackgroundImages, graphicsDataHandler.productLogoImages);
+            handler.SetImageLists(imageTargets.productImages, imageTargets.ProductLEDImages, imageTargets.productBackgroundImages, imageTargets.productLogoImages);
             handler.SetDeviceType(deviceType);
         }
     }
