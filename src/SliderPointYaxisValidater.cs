@@ -109,103 +109,100 @@ public class SliderPointYaxisValidater : MonoBehaviour
     void editLineChart(float[] chartValues){
         Popuptext.text = Mathf.Floor(inputFloat).ToString();
         validateSliderInput(inputFloat, chartValues, xAxis);
-        Vector2 v2;
         // Read back after validation so that a clamp written to this slider reaches the chart.
-        float y = selectedSliderInput.value;
-        v2 = new Vector2(xAxis, y);
-        TheLineChart.editYpoints(v2);
+        TheLineChart.editYpoints(new Vector2(xAxis, selectedSliderInput.value));
     }
 
     /// <summary>
-    /// nv holds the neighbour values to compare against. For x=3 that is [y1, y2, y4, y5].
+    /// neighbourValues holds the values to compare against. For x=3 that is [y1, y2, y4, y5].
     /// sliderPoints[0] is the point itself, [1] its right neighbour and [2] its left one, except at
     /// x=5.
     /// </summary>
     void validateSliderInput(float inputVal, float[] chartValues, float xPosition)
     {
-        float[] nv = new float[4];
+        float[] neighbourValues = new float[4];
         float[] sliderPoints = new float[4];
         if (xPosition == 1f)
         {
             sliderPoints[0] = 1f;
             sliderPoints[1] = 2f;
             sliderPoints[2] = 0f;
-            nv[0] = chartValues[0];
-            nv[1] = chartValues[2];
-            nv[2] = chartValues[3];
+            neighbourValues[0] = chartValues[0];
+            neighbourValues[1] = chartValues[2];
+            neighbourValues[2] = chartValues[3];
         }
         if (xPosition == 2f)
         {
             sliderPoints[0] = 2f;
             sliderPoints[1] = 3f;
             sliderPoints[2] = 1f;
-            nv[0] = chartValues[1];
-            nv[1] = chartValues[3];
-            nv[2] = chartValues[4];
+            neighbourValues[0] = chartValues[1];
+            neighbourValues[1] = chartValues[3];
+            neighbourValues[2] = chartValues[4];
         }
         if (xPosition == 3f)
         {
             sliderPoints[0] = 3f;
             sliderPoints[1] = 4f;
             sliderPoints[2] = 2f;
-            nv[0] = chartValues[1];
-            nv[1] = chartValues[2];
-            nv[2] = chartValues[4];
-            nv[3] = chartValues[5];
+            neighbourValues[0] = chartValues[1];
+            neighbourValues[1] = chartValues[2];
+            neighbourValues[2] = chartValues[4];
+            neighbourValues[3] = chartValues[5];
         }
         if (xPosition == 4f)
         {
             sliderPoints[0] = 4f;
             sliderPoints[1] = 5f;
             sliderPoints[2] = 3f;
-            nv[0] = chartValues[2];
-            nv[1] = chartValues[3];
-            nv[2] = chartValues[5];
+            neighbourValues[0] = chartValues[2];
+            neighbourValues[1] = chartValues[3];
+            neighbourValues[2] = chartValues[5];
         }
         if (xPosition == 5f)
         {
             sliderPoints[0] = 4f;
             sliderPoints[1] = 5f;
             sliderPoints[2] = 2f;
-            nv[0] = chartValues[3];
-            nv[1] = chartValues[4];
-            nv[2] = 100f;
+            neighbourValues[0] = chartValues[3];
+            neighbourValues[1] = chartValues[4];
+            neighbourValues[2] = 100f;
         }
 
         // Example for x=2 with y3=40 and y4=60. Input 50 moves point 3 to 50. Input 70 sets points
         // 2 and 3 to 60 and returns early, skipping the final OnEndEdit.
         if (xPosition == 1f | xPosition == 2f) {
-            if (inputVal >= nv[1]){
-                if (inputVal >= nv[2])
+            if (inputVal >= neighbourValues[1]){
+                if (inputVal >= neighbourValues[2])
                 {
-                    setMultiValue(nv[2], (int)sliderPoints[0], (int)sliderPoints[1]);
+                    setMultiValue(neighbourValues[2], (int)sliderPoints[0], (int)sliderPoints[1]);
                     return;
                 }
                 else
                     setSingleValue(inputVal, (int)sliderPoints[1]);
             }
-            else if (inputVal <= nv[0]){
+            else if (inputVal <= neighbourValues[0]){
                 // When point 1 falls to point 0's value, point 0 is pinned to 0.
                 setSingleValue(xPosition == 1f ? 0f : inputVal, (int)sliderPoints[2]);
             }
         }
         if (xPosition == 3f)
         {
-            if (inputVal >= nv[2])
+            if (inputVal >= neighbourValues[2])
             {
-                if (inputVal >= nv[3])
+                if (inputVal >= neighbourValues[3])
                 {
-                    setMultiValue(nv[3], (int)sliderPoints[0], (int)sliderPoints[1]);
+                    setMultiValue(neighbourValues[3], (int)sliderPoints[0], (int)sliderPoints[1]);
                     return;
                 }
                 else setSingleValue(inputVal, (int)sliderPoints[1]);
             }
-            else if (inputVal <= nv[1])
-                if (inputVal <= nv[0])
+            else if (inputVal <= neighbourValues[1])
+                if (inputVal <= neighbourValues[0])
                 {
                     // Below the point two to the left, both this point and its left neighbour
                     // stick at that value.
-                    setMultiValue(nv[0], (int)sliderPoints[2], (int)sliderPoints[0]);
+                    setMultiValue(neighbourValues[0], (int)sliderPoints[2], (int)sliderPoints[0]);
                     return;
                 }
                 else setSingleValue(inputVal, (int)sliderPoints[2]);
@@ -213,18 +210,18 @@ public class SliderPointYaxisValidater : MonoBehaviour
         if (xPosition == 4f)
         {
             // The right neighbour (point 5) is capped at 100.
-            if (inputVal >= nv[2] && inputVal >= 100f)
+            if (inputVal >= neighbourValues[2] && inputVal >= 100f)
             {
                 setSingleValue(100f, (int)sliderPoints[1]);
             }
-            else if (inputVal >= nv[2] && inputVal <= 100f)
+            else if (inputVal >= neighbourValues[2] && inputVal <= 100f)
             {
                 setSingleValue(inputVal, (int)sliderPoints[1]);
             }
-            else if (inputVal <= nv[1])
-                if (inputVal <= nv[0])
+            else if (inputVal <= neighbourValues[1])
+                if (inputVal <= neighbourValues[0])
                 {
-                    setMultiValue(nv[0], (int)sliderPoints[2], (int)sliderPoints[0]);
+                    setMultiValue(neighbourValues[0], (int)sliderPoints[2], (int)sliderPoints[0]);
                     return;
                 }
                 else setSingleValue(inputVal, (int)sliderPoints[2]);
@@ -237,10 +234,10 @@ public class SliderPointYaxisValidater : MonoBehaviour
                 selectedSliderInput.value = 100f;
                 inputVal = 100f; 
             }
-            else if (inputVal <= nv[1])
-                if (inputVal <= nv[0])
+            else if (inputVal <= neighbourValues[1])
+                if (inputVal <= neighbourValues[0])
                 {
-                    setMultiValue(nv[0], (int)sliderPoints[0], (int)sliderPoints[1]);
+                    setMultiValue(neighbourValues[0], (int)sliderPoints[0], (int)sliderPoints[1]);
                     return;
                 }
                 else setSingleValue(inputVal, (int)sliderPoints[0]);
